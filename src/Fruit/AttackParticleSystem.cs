@@ -44,7 +44,7 @@ namespace Fruit
             minRotationSpeed = -MathHelper.PiOver2;
             maxRotationSpeed = MathHelper.PiOver2;
 
-			spriteBlendMode = SpriteBlendMode.AlphaBlend;
+			spriteBlendMode = BlendState.AlphaBlend;
 		}
 
 		protected override Vector2 PickRandomDirection()

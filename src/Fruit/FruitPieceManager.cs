@@ -72,9 +72,6 @@ namespace Fruit
 
         public void StartPiece(Vector2 position, FruitTypes type)
         {
-            // Plums never burst into pieces.
-            if (type == FruitTypes.Plum) return;
-
             // The first dead slot is reused. With all 20 alive, the request is silently dropped.
             for (int i = 0; i < MaxPieces; i++)
             {

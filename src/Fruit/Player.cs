@@ -298,7 +298,7 @@ namespace Fruit
                         y = 0;
 
                     // don't move at the top
-                    if (grid[y, x - 1] != SpriteTypes.Empty)
+                    if (grid[y, x - 1] != FruitTypes.Empty)
                         return;
 
                     column.Sitting = false;
@@ -350,7 +350,7 @@ namespace Fruit
                         y = 0;
 
                     // don't move at the top
-                    if (grid[y, x + 1] != SpriteTypes.Empty)
+                    if (grid[y, x + 1] != FruitTypes.Empty)
                         return;
 
                     column.Sitting = false;
@@ -414,10 +414,14 @@ namespace Fruit
             if (isHuman && grid.IsReady())
             {
                 KeyboardState keyboardState = Keyboard.GetState();
+                // the keyboard plays for the first player only
+                if (!isFirstPlayer)
+                    keyboardState = new KeyboardState();
                 GamePadState gamePadState = GamePad.GetState(user.PlayerIndex);
 
                 // rotate
-                bool upButton = gamePadState.IsButtonDown(Buttons.A);
+                bool upButton = gamePadState.IsButtonDown(Buttons.A) ||
+                    keyboardState.IsKeyDown(Keys.Up) || keyboardState.IsKeyDown(Keys.A);
                 // Edge detection: one cycle per press of A.
                 if (upButton && !upButtonDown)
                 {
@@ -431,7 +435,7 @@ namespace Fruit
 
                 // move left
                 bool moveLeft = gamePadState.ThumbSticks.Left.X <= -0.4f ||
-                    gamePadState.IsButtonDown(Buttons.DPadLeft);
+                    gamePadState.IsButtonDown(Buttons.DPadLeft) || keyboardState.IsKeyDown(Keys.Left);
                 if (moveLeft)
                 {
                     DoAction(ActionType.MoveLeft);
@@ -439,7 +443,7 @@ namespace Fruit
 
                 // move right
                 bool moveRight = gamePadState.ThumbSticks.Left.X >= 0.4f ||
-                    gamePadState.IsButtonDown(Buttons.DPadRight);
+                    gamePadState.IsButtonDown(Buttons.DPadRight) || keyboardState.IsKeyDown(Keys.Right);
                 if (moveRight)
                 {
                     DoAction(ActionType.MoveRight);
@@ -451,7 +455,7 @@ namespace Fruit
 
                 // move down (quicker landing)
                 bool moveDown = gamePadState.ThumbSticks.Left.Y <= -0.5f ||
-                    gamePadState.IsButtonDown(Buttons.DPadDown);
+                    gamePadState.IsButtonDown(Buttons.DPadDown) || keyboardState.IsKeyDown(Keys.Down);
                 if (moveDown && !downButtonDown)
                 {
                     downButtonDown = true;
@@ -469,7 +473,7 @@ namespace Fruit
                 }
 
                 bool attackButton = gamePadState.IsButtonDown(Buttons.RightTrigger) ||
-                    gamePadState.IsButtonDown(Buttons.LeftTrigger);
+                    gamePadState.IsButtonDown(Buttons.LeftTrigger) || keyboardState.IsKeyDown(Keys.Space);
                 if (attackButton && !attackButtonDown)
                 {
                     attackButtonDown = true;

@@ -48,8 +48,8 @@ namespace Fruit
 
             currentQuest.Update(game, player, gameTime);
 
-            // A quest is won only once progress reaches 100 and the grid is in the Ready state.
-            if (currentQuest.Progress >= 100 && player.Grid.State == GameGridState.Ready)
+            // A quest is won only once progress reaches 100 and the grid is resting between columns (Falling).
+            if (currentQuest.Progress >= 100 && player.Grid.State == GridState.Falling)
             {
                 player.HasWon = true;
 

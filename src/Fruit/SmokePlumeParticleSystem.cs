@@ -36,7 +36,7 @@ namespace Fruit
             minRotationSpeed = -MathHelper.PiOver4 / 2.0f;
             maxRotationSpeed = MathHelper.PiOver4 / 2.0f;
 
-            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            spriteBlendMode = BlendState.AlphaBlend;
         }
 
         protected override Vector2 PickRandomDirection()

@@ -27,7 +27,7 @@ namespace TidbitTest
             // The window is sized before the buffer; a buffer smaller than the current window is
             // rejected, so keeping this order avoids that case.
             Console.SetWindowSize(width, height);
-            Console.SetBufferSize(width, height);
+            try { Console.SetBufferSize(width, height); } catch (NotImplementedException) { }
 
             if (!Console32.SetFullscreen(true))
             {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Tidbit;
-using Tidbit.Math;
 
 namespace TidbitTest.Shaders
 {
