@@ -65,9 +65,8 @@ namespace Fruit
             gameplay.ShowScore = false;
             gameplay.ShowLevel = false;
             gameplay.ShowTime = true;
-            // Unlike the other timed quests, timeRemaining is not reset here, so a reused instance
-            // starts already expired.
-            gameplay.TimeLimit = this.timeLimit;
+            // timeRemaining is refreshed so a replay gets the full limit again.
+            gameplay.TimeLimit = timeRemaining = this.timeLimit;
             LoadingScreen.Load(screenManager, true, gameplay);
         }
 

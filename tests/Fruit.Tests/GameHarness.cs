@@ -148,7 +148,8 @@ namespace Fruit.Tests
                 Frames(1);
 
             if (!condition())
-                throw new TimeoutException("condition not reached in " + limit + " frames");
+                throw new TimeoutException("condition not reached in " + limit + " frames; screens: " +
+                    string.Join(", ", Screens.GetScreens().Select(s => s.GetType().Name)));
         }
 
         public static GameScreen Top()

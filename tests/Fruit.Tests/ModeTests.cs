@@ -1,0 +1,244 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Fruit;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static Fruit.Tests.GameHarness;
+
+namespace Fruit.Tests
+{
+    /// <summary>
+    /// The game modes, entered through the menus; the players are reached inside the gameplay
+    /// screens to make things happen quickly.
+    /// </summary>
+    public class ModeTests
+    {
+        private static void Keys(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Press(key);
+                Frames(40);
+            }
+        }
+
+        private static T Field<T>(object screen, string name)
+        {
+            for (Type type = screen.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(screen);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        private static void SetField(object screen, string name, object value)
+        {
+            screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, value);
+        }
+
+        private static T Play<T>() where T : GameScreen
+        {
+            FramesUntil(() => Top() is T);
+            Frames(40);
+            return (T)Top();
+        }
+
+        /// <summary>
+        /// Waits out the end music, then presses Enter to go on.
+        /// </summary>
+        private static void FinishWithEnter(GameScreen screen)
+        {
+            FramesUntil(() => Field<Microsoft.Xna.Framework.Audio.Cue>(screen, "endMusic") != null);
+            for (int i = 0; i < 300 && Field<Microsoft.Xna.Framework.Audio.Cue>(screen, "endMusic").IsPlaying; i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                Frames(1);
+            }
+            Press(Microsoft.Xna.Framework.Input.Keys.Enter);
+        }
+
+        private static void WithFullGame(Action action)
+        {
+            Guide.SimulateTrialMode = false;
+            try { action(); }
+            finally { Guide.SimulateTrialMode = true; }
+        }
+
+        [Fact]
+        public void SaveDataRoundTripsThroughTheStorageUnderTheGamertag()
+        {
+            Run(() =>
+            {
+                StartAtMainMenu();
+                FruitGame.SaveData.MaxMarathonLevel = 7;
+                FruitGame.SaveData.MusicVolume = 0.5f;
+
+                FruitGame.SaveGame();
+                FruitGame.SaveData.MaxMarathonLevel = 1;
+                FruitGame.LoadGame(PlayerIndex.One);
+
+                string file = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "FruitAttack",
+                                           UserManager.MainUser.Gamertag + ".sav");
+                Assert.True(File.Exists(file));
+                Assert.Equal(7, FruitGame.SaveData.MaxMarathonLevel);
+                Assert.Equal(0.5f, AudioTests.CategoryVolume("Music"));
+
+                FruitGame.SaveData.MusicVolume = 1f;
+                AudioManager.SetMusicVolume(1f);
+            });
+        }
+
+        [Fact]
+        public void MarathonRaisesTheHighestLevelAndTheTrialLeavesAtLevelTen()
+        {
+            Run(() =>
+            {
+                StartAtMainMenu();
+                FruitGame.SaveData.MaxMarathonLevel = 9;
+
+                // 1 Player, Marathon, start at the highest level reached
+                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Enter,
+                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
+                Player player = Field<Player>(screen, "player1");
+                Assert.Equal(9, player.Level);
+
+                player.IncreaseScore(player.FruitNeededForNextLevel, 1);
+                FramesUntil(() => Top() is NagScreen);
+
+                Assert.Equal(10, FruitGame.SaveData.MaxMarathonLevel);
+                Assert.IsType<OnePlayerMenuScreen>(Screens.GetScreens()[2]);
+            });
+        }
+
+        [Fact]
+        public void TimeAttackSavesANewHiScoreForItsDifficultyAndBlinksIt()
+        {
+            Run(() =>
+            {
+                StartAtMainMenu();
+                FruitGame.SaveData.TimedGameHiScores[1] = 100;
+
+                // 1 Player, Time Attack, Medium
+                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Down,
+                     Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Right,
+                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
+                Player player = Field<Player>(screen, "player1");
+                FramesUntil(() => player.Grid.State == GridState.Falling);
+
+                player.IncreaseScore(3, 1);
+                SetField(screen, "timeRemaining", TimeSpan.FromSeconds(0.1));
+                FramesUntil(() => player.HasGameEnded());
+
+                Assert.Equal(player.Score, FruitGame.SaveData.TimedGameHiScores[1]);
+                Assert.True(player.HasWon);
+                Assert.True(Field<HiScoreUIElement>(screen, "hiScoreUI").Blink);
+            });
+        }
+
+        [Fact]
+        public void AWonQuestShowsItsCompletionAndSavesItsPoints()
+        {
+            Run(() =>
+            {
+                StartAtMainMenu();
+                FruitGame.SaveData.ClearData();
+
+                // 1 Player, Quest Mode; the trial opens the third quest: 10,000 points in 3 minutes
+                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Down,
+                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Assert.IsType<QuestScreen>(Top());
+                Keys(Microsoft.Xna.Framework.Input.Keys.Enter);
+                Assert.IsType<QuestScreen>(Top());
+                Keys(Microsoft.Xna.Framework.Input.Keys.Right, Microsoft.Xna.Framework.Input.Keys.Right,
+                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
+
+                // 200 fruit at the quest's level 5
+                Field<Player>(screen, "player1").IncreaseScore(200, 1);
+                FinishWithEnter(screen);
+                FramesUntil(() => Top() is QuestCompletedScreen);
+
+                Assert.True(FruitGame.SaveData.QuestPointsResults[2] > 0);
+                Assert.Equal(FruitGame.SaveData.QuestPointsResults[2], FruitGame.SaveData.TotalQuestPoints);
+                Assert.Equal(0, FruitGame.SaveData.CurrentQuestIndex);
+            });
+        }
+
+        [Fact]
+        public void BeatingTheNewestComputerInABestOfThreeUnlocksTheNextVersion()
+        {
+            Run(() => WithFullGame(() =>
+            {
+                StartAtMainMenu();
+                FruitGame.SaveData.MaxAIVersion = 2;
+
+                // 1 Player, Battle Vs. Computer, the newest version
+                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Up,
+                     Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Enter);
+
+                for (int round = 1; round <= 2; round++)
+                {
+                    TwoPlayerGameplayScreen screen = Play<TwoPlayerGameplayScreen>();
+                    Player computer = Field<Player>(screen, "player2");
+                    Assert.False(computer.IsHuman);
+                    FramesUntil(() => computer.Grid.State == GridState.Falling);
+
+                    // the computer's stack reaches its ceiling
+                    computer.Grid[0, 0] = FruitTypes.Banana;
+                    FramesUntil(() => computer.HasGameEnded());
+
+                    Assert.True(Field<Player>(screen, "player1").HasWon);
+                    Assert.Equal(round, WinManager.Player1WinCount);
+                    FinishWithEnter(screen);
+                    FramesUntil(() => Top() != screen && !(Top() is LoadingScreen));
+                }
+
+                Assert.True(WinManager.HasPlayer1Won);
+                Assert.Equal(3, FruitGame.SaveData.MaxAIVersion);
+                Assert.IsType<ComputerBattleMenuScreen>(Top());
+            }));
+        }
+
+        [Fact]
+        public void TimedVersusIsWonOnScoreWhenTheClockRunsOut()
+        {
+            Run(() => WithFullGame(() =>
+            {
+                StartAtMainMenu();
+                UserManager.SecondaryUser = new User("Player Two", PlayerIndex.Two);
+
+                // 2 Players, Timed Versus, start with the shortest time
+                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Assert.IsType<TwoPlayerMenuScreen>(Top());
+                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter,
+                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Left,
+                     Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Left,
+                     Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Enter);
+                TwoPlayerGameplayScreen screen = Play<TwoPlayerGameplayScreen>();
+                Assert.Equal(TimeSpan.FromMinutes(1), Field<TimeSpan>(screen, "timeLimit"));
+
+                Player one = Field<Player>(screen, "player1");
+                Player two = Field<Player>(screen, "player2");
+                Assert.True(two.IsHuman);
+                FramesUntil(() => one.Grid.State == GridState.Falling);
+                two.IncreaseScore(3, 1);
+                SetField(screen, "timeRemaining", TimeSpan.FromSeconds(0.1));
+                FramesUntil(() => one.HasGameEnded());
+                Frames(1);
+
+                Assert.True(two.HasWon);
+                Assert.False(one.HasWon);
+                Assert.True(WinManager.HasPlayer2Won);
+                UserManager.SecondaryUser = null;
+            }));
+        }
+    }
+}
