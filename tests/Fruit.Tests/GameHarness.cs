@@ -134,6 +134,18 @@ namespace Fruit.Tests
             Frames(1);
         }
 
+        /// <summary>
+        /// Presses the keys in turn, each followed by time for the screens to move.
+        /// </summary>
+        public static void Navigate(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                Press(key);
+                Frames(40);
+            }
+        }
+
         public static void Hold(params Keys[] keys)
         {
             setKeys.Invoke(null, new object[] { new List<Keys>(keys) });

@@ -10,18 +10,6 @@ namespace Fruit.Tests
 {
     public class MenuTests
     {
-        /// <summary>
-        /// Presses the keys in turn, each followed by time for the screens to move.
-        /// </summary>
-        private static void Keys(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                Press(key);
-                Frames(40);
-            }
-        }
-
         [Fact]
         public void InputStateReportsNewPressesOfTheKeys()
         {
@@ -29,7 +17,7 @@ namespace Fruit.Tests
             {
                 InputState input = new InputState();
 
-                Hold(Microsoft.Xna.Framework.Input.Keys.Enter);
+                Hold(Keys.Enter);
                 input.Update();
                 Assert.True(input.MenuSelect);
                 Assert.True(input.IsNewButtonPress(Buttons.A));
@@ -40,14 +28,14 @@ namespace Fruit.Tests
                 input.Update();
                 Assert.False(input.MenuSelect);
 
-                Hold(Microsoft.Xna.Framework.Input.Keys.Escape);
+                Hold(Keys.Escape);
                 input.Update();
                 Assert.True(input.MenuCancel);
                 Assert.True(input.PauseGame);
                 Assert.True(input.IsNewButtonPress(Buttons.B));
                 Assert.False(input.MenuSelect);
 
-                Hold(Microsoft.Xna.Framework.Input.Keys.Up, Microsoft.Xna.Framework.Input.Keys.PageDown);
+                Hold(Keys.Up, Keys.PageDown);
                 input.Update();
                 Assert.True(input.MenuUp);
                 Assert.True(input.IsNewButtonPress(Buttons.RightShoulder));
@@ -66,22 +54,22 @@ namespace Fruit.Tests
                 Assert.True(FruitGame.IsTrialMode);
 
                 // Unlock Full Game: the offer is shown, nothing is sold
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Down,
+                     Keys.Down, Keys.Enter);
                 Assert.True(FruitGame.IsTrialMode);
                 Assert.IsType<MainMenuScreen>(Top());
 
                 // Return to Xbox Dashboard: the nag screen; B continues the trial
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Enter);
                 Assert.IsType<NagScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.B);
+                Navigate(Keys.B);
                 Assert.IsType<MainMenuScreen>(Top());
 
                 // 2 Players: the nag screen too
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Down,
+                     Keys.Enter);
                 Assert.IsType<NagScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Escape);
+                Navigate(Keys.Escape);
             });
         }
 
@@ -110,18 +98,18 @@ namespace Fruit.Tests
                 FruitGame.SaveData.EffectsVolume = 1f;
 
                 // Help & Options, then Settings
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Down,
+                     Keys.Enter);
                 Assert.IsType<InformationScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Down,
+                     Keys.Enter);
                 Assert.IsType<SettingsMenuScreen>(Top());
 
-                Keys(Microsoft.Xna.Framework.Input.Keys.Left);
+                Navigate(Keys.Left);
                 Assert.Equal(0.95f, FruitGame.SaveData.MusicVolume);
                 Assert.Equal(0.95f, AudioTests.CategoryVolume("Music"));
 
-                Keys(Microsoft.Xna.Framework.Input.Keys.Y);
+                Navigate(Keys.Y);
                 Assert.Equal(1f, FruitGame.SaveData.MusicVolume);
                 Assert.Equal(1f, AudioTests.CategoryVolume("Music"));
             });
@@ -134,20 +122,20 @@ namespace Fruit.Tests
             {
                 StartAtMainMenu();
                 // 1 Player, Marathon, start
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Enter,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter, Keys.Enter,
+                     Keys.Enter);
                 FramesUntil(() => Top() is OnePlayerGameplayScreen);
                 Frames(40);
 
-                Keys(Microsoft.Xna.Framework.Input.Keys.Escape);
+                Navigate(Keys.Escape);
                 Assert.IsType<PauseMenuScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Escape);
+                Navigate(Keys.Escape);
                 Assert.IsType<OnePlayerGameplayScreen>(Top());
 
                 // Resume, Help & Options, Unlock Full Game (trial), Quit Game
-                Keys(Microsoft.Xna.Framework.Input.Keys.Escape, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Escape, Keys.Down,
+                     Keys.Down, Keys.Down,
+                     Keys.Enter);
                 FramesUntil(() => Top() is NagScreen);
 
                 Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen), typeof(OnePlayerMenuScreen), typeof(NagScreen) },

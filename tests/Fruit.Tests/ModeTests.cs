@@ -17,15 +17,6 @@ namespace Fruit.Tests
     /// </summary>
     public class ModeTests
     {
-        private static void Keys(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                Press(key);
-                Frames(40);
-            }
-        }
-
         private static T Field<T>(object screen, string name)
         {
             for (Type type = screen.GetType(); type != null; type = type.BaseType)
@@ -60,7 +51,7 @@ namespace Fruit.Tests
                 System.Threading.Thread.Sleep(10);
                 Frames(1);
             }
-            Press(Microsoft.Xna.Framework.Input.Keys.Enter);
+            Press(Keys.Enter);
         }
 
         private static void WithFullGame(Action action)
@@ -103,8 +94,8 @@ namespace Fruit.Tests
                 FruitGame.SaveData.MaxMarathonLevel = 9;
 
                 // 1 Player, Marathon, start at the highest level reached
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Enter,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter, Keys.Enter,
+                     Keys.Enter);
                 OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
                 Player player = Field<Player>(screen, "player1");
                 Assert.Equal(9, player.Level);
@@ -126,9 +117,9 @@ namespace Fruit.Tests
                 FruitGame.SaveData.TimedGameHiScores[1] = 100;
 
                 // 1 Player, Time Attack, Medium
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Right,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter, Keys.Down,
+                     Keys.Enter, Keys.Right,
+                     Keys.Enter);
                 OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
                 Player player = Field<Player>(screen, "player1");
                 FramesUntil(() => player.Grid.State == GridState.Falling);
@@ -152,13 +143,13 @@ namespace Fruit.Tests
                 FruitGame.SaveData.ClearData();
 
                 // 1 Player, Quest Mode; the trial opens the third quest: 10,000 points in 3 minutes
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Down,
-                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter, Keys.Down,
+                     Keys.Down, Keys.Enter);
                 Assert.IsType<QuestScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter);
                 Assert.IsType<QuestScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Right, Microsoft.Xna.Framework.Input.Keys.Right,
-                     Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Right, Keys.Right,
+                     Keys.Enter);
                 OnePlayerGameplayScreen screen = Play<OnePlayerGameplayScreen>();
 
                 // 200 fruit at the quest's level 5
@@ -181,8 +172,8 @@ namespace Fruit.Tests
                 FruitGame.SaveData.MaxAIVersion = 2;
 
                 // 1 Player, Battle Vs. Computer, the newest version
-                Keys(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Up,
-                     Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Enter, Keys.Up,
+                     Keys.Enter, Keys.Enter);
 
                 for (int round = 1; round <= 2; round++)
                 {
@@ -216,12 +207,12 @@ namespace Fruit.Tests
                 UserManager.SecondaryUser = new User("Player Two", PlayerIndex.Two);
 
                 // 2 Players, Timed Versus, start with the shortest time
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Enter);
                 Assert.IsType<TwoPlayerMenuScreen>(Top());
-                Keys(Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Enter,
-                     Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Left,
-                     Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Left,
-                     Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Enter);
+                Navigate(Keys.Down, Keys.Enter,
+                     Keys.Down, Keys.Left,
+                     Keys.Left, Keys.Left,
+                     Keys.Left, Keys.Enter);
                 TwoPlayerGameplayScreen screen = Play<TwoPlayerGameplayScreen>();
                 Assert.Equal(TimeSpan.FromMinutes(1), Field<TimeSpan>(screen, "timeLimit"));
 
