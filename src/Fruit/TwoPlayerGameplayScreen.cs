@@ -103,6 +103,7 @@ namespace Fruit
                 {
                     attackUI1.Update(gameTime);
                     attackUI2.Update(gameTime);
+                    AttackManager.Update(gameTime);
                 }
 
                 if (!player1.HasGameEnded() && !player2.HasGameEnded())

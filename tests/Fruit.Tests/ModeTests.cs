@@ -199,6 +199,34 @@ namespace Fruit.Tests
         }
 
         [Fact]
+        public void AnAttackHitsTheOpponentAndWearsOff()
+        {
+            Run(() =>
+            {
+                StartAtMainMenu();
+
+                // 1 Player, Battle Vs. Computer: the trial plays version 5
+                Navigate(Keys.Enter, Keys.Up, Keys.Enter, Keys.Enter);
+                TwoPlayerGameplayScreen screen = Play<TwoPlayerGameplayScreen>();
+                Player player = Field<Player>(screen, "player1");
+                Player computer = Field<Player>(screen, "player2");
+                FramesUntil(() => computer.Grid.State == GridState.Falling);
+
+                // Space attacks with the first attack earned
+                player.Attacks.AddLast(AttackTypes.NoCycle);
+                Press(Keys.Space);
+                Assert.Empty(player.Attacks);
+                Assert.True(computer.GetAttackConditionByType(AttackTypes.NoCycle));
+                Assert.False(computer.CanCycle);
+
+                // it lasts 15 seconds
+                Frames(15 * 60);
+                Assert.False(computer.IsUnderAttack);
+                Assert.True(computer.CanCycle);
+            });
+        }
+
+        [Fact]
         public void TimedVersusIsWonOnScoreWhenTheClockRunsOut()
         {
             Run(() => WithFullGame(() =>
