@@ -121,6 +121,8 @@ namespace Fruit.Tests
             Run(() =>
             {
                 StartAtMainMenu();
+                // below level 10, where the trial would end the game at once
+                FruitGame.SaveData.MaxMarathonLevel = 1;
                 // 1 Player, Marathon, start
                 Navigate(Keys.Enter, Keys.Enter,
                      Keys.Enter);
