@@ -164,6 +164,16 @@ namespace Fruit.Tests
                     string.Join(", ", Screens.GetScreens().Select(s => s.GetType().Name)));
         }
 
+        /// <summary>
+        /// Waits for a screen of that type to come on top, then for it to finish coming on.
+        /// </summary>
+        public static T Play<T>() where T : GameScreen
+        {
+            FramesUntil(() => Top() is T);
+            Frames(40);
+            return (T)Top();
+        }
+
         public static GameScreen Top()
         {
             return Screens.GetScreens().Last();
@@ -179,8 +189,7 @@ namespace Fruit.Tests
             FramesUntil(() => Screens.GetScreens().Length == 1 && Top() is BackgroundScreen);
             Frames(40);
             Press(Keys.Enter);
-            FramesUntil(() => Top() is MainMenuScreen);
-            Frames(40);
+            Play<MainMenuScreen>();
         }
     }
 }

@@ -124,10 +124,8 @@ namespace Fruit.Tests
                 // below level 10, where the trial would end the game at once
                 FruitGame.SaveData.MaxMarathonLevel = 1;
                 // 1 Player, Marathon, start
-                Navigate(Keys.Enter, Keys.Enter,
-                     Keys.Enter);
-                FramesUntil(() => Top() is OnePlayerGameplayScreen);
-                Frames(40);
+                Navigate(Keys.Enter, Keys.Enter, Keys.Enter);
+                Play<OnePlayerGameplayScreen>();
 
                 Navigate(Keys.Escape);
                 Assert.IsType<PauseMenuScreen>(Top());

@@ -33,13 +33,6 @@ namespace Fruit.Tests
             screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, value);
         }
 
-        private static T Play<T>() where T : GameScreen
-        {
-            FramesUntil(() => Top() is T);
-            Frames(40);
-            return (T)Top();
-        }
-
         /// <summary>
         /// Waits out the end music, then presses Enter to go on.
         /// </summary>
