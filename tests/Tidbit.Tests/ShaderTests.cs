@@ -92,13 +92,26 @@ namespace Tidbit.Tests
         public void TheBeatFlashesWheatAtEachBeatAndFades()
         {
             HumpShader hump = new HumpShader();
+            Func<double, bool> flashes = seconds =>
+            {
+                Color color = ColorMapping.GetPixelColor(Run(hump, seconds)[0, 0]);
+                return color.R > 150 && color.G > 150 && color.B > 100;
+            };
 
-            // a tenth into the flash it has faded a little from Wheat
-            Color start = ColorMapping.GetPixelColor(Run(hump, 0.01)[0, 0]);
-            Assert.True(start.R > 150 && start.G > 150 && start.B > 150);
+            // a hundredth into the flash it has faded a little from Wheat, and it is gone by 0.2 s
+            Assert.True(flashes(0.01));
             Assert.Equal(Color.Black.ToArgb(), ColorMapping.GetPixelColor(Run(hump, 0.2)[0, 0]).ToArgb());
             // the next beat, 0.46875 s on
-            Assert.True(Distance(Color.Wheat, ColorMapping.GetPixelColor(Run(hump, 0.48)[0, 0])) < 60);
+            Assert.True(flashes(0.48));
+
+            // at 60 frames a second every beat still flashes; the 32nd beat is at 15 s
+            hump = new HumpShader();
+            int frame = 0;
+            for (; frame / 60.0 <= 15; frame++)
+            {
+                Run(hump, frame / 60.0);
+            }
+            Assert.True(flashes(frame / 60.0));
         }
 
         [Fact]

@@ -5,7 +5,7 @@ namespace TidbitTest.Shaders
 {
     /// <summary>
     /// Blends from s1 to s2 per pixel as time goes from fadeStart to fadeEnd. The times are
-    /// absolute timeline seconds.
+    /// seconds since the start of the event that plays the shader.
     /// </summary>
     internal class FadeInShader : Shader
     {

@@ -33,7 +33,7 @@ namespace TidbitTest.Shaders
             // A new fade is started on each beat, tied to the time of that beat.
             if (time - this.lastReset > TimeSpan.FromSeconds(this.beatrate))
             {
-                this.lastReset = time;
+                this.lastReset = TimeSpan.FromSeconds(Math.Floor(time.TotalSeconds / this.beatrate) * this.beatrate);
                 this.fadeShader = new FadeInShader(
                     new FillShader(this.color), this.lastReset.TotalSeconds + this.duration, this.lastReset.TotalSeconds);
             }
