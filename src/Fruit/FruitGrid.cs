@@ -617,7 +617,7 @@ namespace Fruit {
                 colSquare = Color.Gray;
             }
 
-            Color colGroup = new Color(255, 255, 255, 192);
+            Color colGroup = Color.FromNonPremultiplied(255, 255, 255, 192);
 
             // draw the squares
             for (int y = 0; y < GridHeight; ++y)
@@ -661,7 +661,7 @@ namespace Fruit {
                 fallingColumn.Draw(spriteBatch);
 
                 // draw the selection highlight over it
-                spriteBatch.Draw(Textures.SelectedColumnBackgroundTexture, fallingColumn.Position, new Color(255, 255, 255, 175));
+                spriteBatch.Draw(Textures.SelectedColumnBackgroundTexture, fallingColumn.Position, Color.FromNonPremultiplied(255, 255, 255, 175));
             }
 
             foreach(Column movingColumn in movingColumns) {

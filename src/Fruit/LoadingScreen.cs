@@ -127,7 +127,7 @@ namespace Fruit
                 // with 200-wide text puts it at x = 540.
                 Vector2 textPosition = (viewportSize - textSize) / 2;
 
-                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+                Color color = Color.FromNonPremultiplied(255, 255, 255, TransitionAlpha);
 
                 spriteBatch.Begin();
                 spriteBatch.DrawString(font, "Loading...", textPosition, color);

@@ -133,7 +133,7 @@ namespace Fruit
             float scale = 1 + pulsate * 0.05f * selectionFade;
 
             // Modify the alpha to fade text out during transitions.
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = Color.FromNonPremultiplied(color.R, color.G, color.B, screen.TransitionAlpha);
 
             // Draw text, centered on the middle of each line.
             ScreenManager screenManager = screen.ScreenManager;

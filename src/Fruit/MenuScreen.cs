@@ -220,7 +220,7 @@ namespace Fruit
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
             titleOrigin.X *= 3f / 4f;
             titleOrigin.Y *= 3f / 4f;
-            Color titleColor = new Color(250 , 250, 250, (int)TransitionAlpha);
+            Color titleColor = Color.FromNonPremultiplied(250 , 250, 250, TransitionAlpha);
             float titleScale = 1.25f;
 
             // The title rises by up to 100 px in either direction of the transition.

@@ -132,7 +132,7 @@ namespace Fruit
                                                                           (int)textSize.Y + 32);
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+            Color color = Color.FromNonPremultiplied(255, 255, 255, TransitionAlpha);
 
             // This screen opens and closes its own batch, unlike menu entries, which draw into a
             // batch begun by their screen.

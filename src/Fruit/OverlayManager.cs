@@ -71,7 +71,7 @@ namespace Fruit
                     // The combo text grows from 0 to 3x scale as the overlay fades.
                     float zoom = 3f * (1f - percent);
 
-                    Color textureColor = new Color(255, 255, 255, (int)transparency);
+                    Color textureColor = Color.FromNonPremultiplied(255, 255, 255, transparency);
                     Vector2 position = new Vector2(overlay.Position.X - overlay.Texture.Width / 2, overlay.Position.Y - overlay.Texture.Height / 2);
                     spriteBatch.Draw(overlay.Texture, position, textureColor);
 
@@ -79,7 +79,7 @@ namespace Fruit
                         Fonts.MenuFont, 
                         overlay.ComboString,
                         new Vector2(position.X + overlay.Texture.Width - 20, position.Y),
-                        new Color(215, 11, 7, (int)transparency),
+                        Color.FromNonPremultiplied(215, 11, 7, transparency),
                         0,
                         Vector2.Zero,
                         zoom,

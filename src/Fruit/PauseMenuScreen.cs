@@ -137,13 +137,13 @@ namespace Fruit
             {
                 ScreenManager.SpriteBatch.Begin();
 
-                Color questTitleColor = new Color(218, 165, 32, (int)TransitionAlpha);
+                Color questTitleColor = Color.FromNonPremultiplied(218, 165, 32, TransitionAlpha);
                 float screenCenter = FruitGame.Device.Viewport.Width / 2;
                 // The objective title sits at y 415 with the description 60 px below it, at 475.
                 Fonts.DrawCenteredText(ScreenManager.SpriteBatch, Fonts.MenuFont, "Quest Objective:", 
                     new Vector2(screenCenter, 545 - 130), questTitleColor);
 
-                Color questDescColor = new Color(255, 255, 255, (int)TransitionAlpha);
+                Color questDescColor = Color.FromNonPremultiplied(255, 255, 255, TransitionAlpha);
                 Fonts.DrawCenteredText(ScreenManager.SpriteBatch, Fonts.MenuFont, QuestManager.CurrentQuest.Description,
                     new Vector2(screenCenter, 545 - 70), questDescColor);
 

@@ -82,7 +82,7 @@ namespace Fruit
                 else if (state == RoundUIElementState.FadingOut)
                 {
                     // Alpha falls from 255 to 0; at age 30 of 60 it is 127.
-                    color = new Color(255, 255, 255, (int)(255.0f * (1.0f - (float)age / lifetime)));
+                    color = Color.FromNonPremultiplied(255, 255, 255, (byte)(255.0f * (1.0f - (float)age / lifetime)));
                 }
 
                 // Round numbers start at 1, so round must lie between 1 and the number of round

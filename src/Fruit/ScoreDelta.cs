@@ -43,7 +43,7 @@ namespace Fruit
             // It fades out over its 60 frames: age 60 is fully opaque and age 30 is about half.
             byte alpha = (byte)(age / 60f * 255f);
 
-            Color color = new Color(
+            Color color = Color.FromNonPremultiplied(
                 Color.Gold.R, Color.Gold.G, Color.Gold.B, alpha);
 
             spriteBatch.DrawString(Fonts.ScoreFont, display, position, color);

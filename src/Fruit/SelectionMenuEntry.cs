@@ -139,7 +139,7 @@ namespace Fruit
             float scale = 1 + pulsate * 0.05f * selectionFade;
 
             // Modify the alpha to fade text out during transitions.
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = Color.FromNonPremultiplied(color.R, color.G, color.B, screen.TransitionAlpha);
 
 
             // We need to do some work before drawing: measure the total width of the label, the cursor,
