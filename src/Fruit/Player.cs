@@ -608,8 +608,8 @@ namespace Fruit
         #region Properties
         public PlayerIndex PlayerIndex
         {
-            // A player with no user is treated as PlayerIndex.Two.
-            get { return user == null ? PlayerIndex.Two : user.PlayerIndex; }
+            // The player's place: One for the first player, Two for the other.
+            get { return isFirstPlayer ? PlayerIndex.One : PlayerIndex.Two; }
         }
 
         public long Score

@@ -225,7 +225,8 @@ namespace Fruit.Tests
             Run(() => WithFullGame(() =>
             {
                 StartAtMainMenu();
-                UserManager.SecondaryUser = new User("Player Two", PlayerIndex.Two);
+                // player two joins from the third pad
+                UserManager.SecondaryUser = new User("Player Two", PlayerIndex.Three);
 
                 // 2 Players, Timed Versus, start with the shortest time
                 Navigate(Keys.Down, Keys.Enter);
@@ -241,7 +242,10 @@ namespace Fruit.Tests
                 Player two = Field<Player>(screen, "player2");
                 Assert.True(two.IsHuman);
                 FramesUntil(() => one.Grid.State == GridState.Falling);
+                // a clear of fewer than the 20 fruit a level needs leaves the level where it was
+                int level = two.Level;
                 two.IncreaseScore(3, 1);
+                Assert.Equal(level, two.Level);
                 SetField(screen, "timeRemaining", TimeSpan.FromSeconds(0.1));
                 FramesUntil(() => one.HasGameEnded());
                 Frames(1);
