@@ -451,7 +451,7 @@ namespace Fruit
 
                 // when we're not using the control
                 // we can move again
-                if (!moveLeft && !moveRight) canMove = true;
+                if (!moveLeft && !moveRight) { canMove = true; moveCount = 0; }
 
                 // move down (quicker landing)
                 bool moveDown = gamePadState.ThumbSticks.Left.Y <= -0.5f ||

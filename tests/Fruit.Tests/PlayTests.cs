@@ -135,6 +135,23 @@ namespace Fruit.Tests
                 player.Update(frame);
                 Assert.Equal(new[] { fruits[1], fruits[2], fruits[0] }, column.Fruits);
 
+                // taps of a few updates each move it one cell, however many there are; it spawns
+                // in a random column, so the first tap goes toward the middle
+                int first = column.Position.X < player.Grid.Position.X + 120 ? 40 : -40;
+                for (int tap = 0; tap < 3; tap++)
+                {
+                    float x = column.Position.X;
+                    int step = tap % 2 == 0 ? first : -first;
+                    Hold(step > 0 ? Keys.Right : Keys.Left);
+                    for (int i = 0; i < 8; i++)
+                    {
+                        player.Update(frame);
+                    }
+                    Hold();
+                    player.Update(frame);
+                    Assert.Equal(x + step, column.Position.X);
+                }
+
                 // move it to the left wall, where it can go no further
                 for (int i = 0; i < 6; i++)
                 {
