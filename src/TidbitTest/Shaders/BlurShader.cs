@@ -27,9 +27,11 @@ namespace TidbitTest.Shaders
         /// </summary>
         public override Frame Process(Frame frame, TimeSpan time)
         {
-            Bitmap temp = ColorMapping.ToBitmap(frame);
-            Bitmap blurred = Blur(temp);
-            ColorMapping.ApplyBitmap(frame, blurred);
+            using (Bitmap temp = ColorMapping.ToBitmap(frame))
+            using (Bitmap blurred = Blur(temp))
+            {
+                ColorMapping.ApplyBitmap(frame, blurred);
+            }
 
             return frame;
         }
