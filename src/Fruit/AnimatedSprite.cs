@@ -53,6 +53,11 @@ namespace Fruit
             // Loops by default, with a 100 ms delay between frames.
             looping = true;
             delay = 100;
+
+            // The whole sheet, row by row, as in the constructor below
+            numCols = texture.Width / frameWidth;
+            numRows = texture.Height / frameHeight;
+            numFrames = numCols * numRows;
         }
 
         /// <summary>
@@ -153,7 +158,7 @@ namespace Fruit
                 // With no sequences added, the first update builds one covering frames 0 to
                 // numFrames - 1 in sheet order and switches to it. Every later update then takes
                 // the branch above.
-                endFrame = numFrames;
+                endFrame = numFrames - 1;
                 int[] frameOrder = new int[numFrames];
                 for (int i = 0; i < numFrames; i++)
                     frameOrder[i] = i;
@@ -167,7 +172,7 @@ namespace Fruit
                 // Change frames
                 sequencePosition++;
 
-                if (sequencePosition >= endFrame)
+                if (sequencePosition > endFrame)
                 {
                     if (looping)
                     {

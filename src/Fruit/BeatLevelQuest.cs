@@ -58,6 +58,7 @@ namespace Fruit
             gameplay.ShowScore = false;
             gameplay.ShowLevel = true;
             gameplay.ShowTime = false;
+            timeElapsed = TimeSpan.Zero;
             LoadingScreen.Load(screenManager, true, gameplay);
         }
 

@@ -78,9 +78,12 @@ namespace Fruit
                 // fonts measure differently.
                 float lineSize = height/numLines;
 
-                // Draw the title line
-                Fonts.DrawCenteredText(spriteBatch, Fonts.MenuFont, title, position, Color.Goldenrod);
-                position.Y += lineSize;
+                // Draw the title line, where there is one, as it was measured
+                if (!String.IsNullOrEmpty(title))
+                {
+                    Fonts.DrawCenteredText(spriteBatch, Fonts.MenuFont, title, position, Color.Goldenrod);
+                    position.Y += lineSize;
+                }
 
                 // Draw the entry lines
                 for (int i = 0; i < lines.Count; ++i)

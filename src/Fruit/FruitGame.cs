@@ -25,6 +25,7 @@ namespace Fruit
         private static bool gameLoaded = false;
 
         private static bool saving = false;
+        private static readonly object saveLock = new object();
         private static GameSaveData saveData = new GameSaveData();
         private static Stack<GamerPresenceMode> presenceStack = new Stack<GamerPresenceMode>();
 
@@ -203,12 +204,16 @@ namespace Fruit
                 return;
             }
 
-            if (saving)
+            // one save at a time, whatever thread asks
+            lock (saveLock)
             {
-                return;
-            }
+                if (saving)
+                {
+                    return;
+                }
 
-            saving = true;
+                saving = true;
+            }
 
             // Test if the storage device is connected.
             if ( storageDevice != null && storageDevice.IsConnected )

@@ -858,6 +858,9 @@ namespace Fruit {
                             {
                                 RemoveDiagonalMatch(x, y, length, 1);
                                 exploded = true;
+                                // counted once: the check after the loop is for runs that
+                                // reach the edge
+                                length = 0;
                             }
 
                             break;
@@ -890,6 +893,7 @@ namespace Fruit {
                             {
                                 RemoveDiagonalMatch(x, y, length, -1);
                                 exploded = true;
+                                length = 0;
                             }
 
                             break;
@@ -1213,7 +1217,7 @@ namespace Fruit {
 
         public void EndGame()
         {
-            gridState = GridState.GameOver;
+            gridState = GridState.Ending;
 
             fallingColumn = null;
         }

@@ -77,7 +77,8 @@ namespace Fruit
 		public bool Blink
 		{
 			get { return blink; }
-			set { blink = value; }
+			// Switching blinking on or off starts with the score shown.
+			set { blink = value; drawBlink = true; }
 		}
 	}
 }

@@ -48,14 +48,15 @@ namespace Fruit
 
 
         /// <summary>
-        /// Unlike the collect quests, Start leaves timeElapsed unreset, so a second run of the same
-        /// instance carries over time.
+        /// Like the collect quests, Start resets timeElapsed, so a second run of the same instance
+        /// is timed on its own.
         /// </summary>
         public override void Start(ScreenManager screenManager)
         {
             OnePlayerGameplayScreen gameplay = new OnePlayerGameplayScreen(GameMode.Quest,
                                                                            10,
                                                                            GameDifficulty.Medium);
+            this.timeElapsed = TimeSpan.Zero;
             LoadingScreen.Load(screenManager, true, gameplay);
         }
 

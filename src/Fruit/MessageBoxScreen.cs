@@ -82,19 +82,17 @@ namespace Fruit
             for (int i = 0; i < 4; i++)
             {
                 // Only the first of the four controllers found pressing select fires Accepted, and
-                // then the loop stops.
+                // then input handling stops.
                 if (input.IsMenuSelect((PlayerIndex)i))
                 {
                     if (Accepted != null)
                         Accepted(this, new MessageBoxAcceptedEventArgs((PlayerIndex)i));
 
                     ExitScreen();
-                    break;
+                    return;
                 }
             }
 
-            // Cancel is checked even after an accept in the same frame, so both events and two
-            // ExitScreen calls can happen.
             if (input.MenuCancel)
             {
                 if (Cancelled != null)

@@ -197,7 +197,9 @@ namespace Fruit
                         thinker.Player.PostTextMessage(TauntTypes.ComboTaunt);
                     }
                 }
-                else if (score > bestScore)
+
+                // a combo setup that is passed up still scores as a normal clear
+                if (score > bestScore)
                 // if the test score is greater than the previous test score
                 {
                     bestScore = score;
@@ -426,7 +428,8 @@ namespace Fruit
 
             for (int col = 0; col < 6; col++)
             {
-                int bottom = 12;
+                // stays -1 in a full column, which has nothing to pack
+                int bottom = -1;
 
                 for (int row = 12; row >= 0; row--)
                 {

@@ -151,12 +151,12 @@ namespace Fruit
                 return;
             }
 
+            fruitNeededForNextLevel = FruitNeededForNextAttack;
+
             // if attacking is not allowed just don't award attacks
             // still do the statistics though (score, level)
             if (!attackEnabled)
                 return;
-
-            fruitNeededForNextLevel = FruitNeededForNextAttack;
 
             // do not allow over our max
             if (!firstTime && attacks.Count < MaxAttacks)

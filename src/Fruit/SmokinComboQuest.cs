@@ -48,6 +48,7 @@ namespace Fruit
             gameplay.ShowLevel = false;
             gameplay.ShowScore = false;
             gameplay.ShowTime = false;
+            this.timeElapsed = TimeSpan.Zero;
             LoadingScreen.Load(screenManager, true, gameplay);
         }
 

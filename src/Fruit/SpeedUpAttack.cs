@@ -10,9 +10,12 @@ namespace Fruit
 
         public override void DoAttack()
         {
-			// Stacked speed-up attacks each add 10, but an undo only subtracts 10 once no other
-			// speed-up attack is active.
-			opponent.Level += 10;
+			// Speed-up attacks do not stack: only the first adds 10, and the undo subtracts 10
+			// once no other speed-up attack is active.
+			if ( !opponent.GetAttackConditionByType( typeof( SpeedUpAttack ) ) )
+			{
+				opponent.Level += 10;
+			}
         }
 
         public override void UndoAttack()

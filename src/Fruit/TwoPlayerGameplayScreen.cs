@@ -48,18 +48,15 @@ namespace Fruit
                 player2 = new Player(UserManager.SecondaryUser, 2, 2, true);
             }
 
-            // opponents must be set, and attacks on, before Initialize picks the fruit needed per
-            // level; a timed round turns attacks off after that
+            // opponents and attacks must be set before Initialize picks the fruit needed per level
             player1.Opponent = player2;
             player2.Opponent = player1;
-            player1.AttackEnabled = true;
-            player2.AttackEnabled = true;
+            player1.AttackEnabled = !timed;
+            player2.AttackEnabled = !timed;
             player1.Level = level;
             player2.Level = level;
             player1.Initialize();
             player2.Initialize();
-            player1.AttackEnabled = !timed;
-            player2.AttackEnabled = !timed;
 
             ColumnManager.NumPlayers = 2;
             ColumnManager.Initialize(player1, player2);

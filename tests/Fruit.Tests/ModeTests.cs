@@ -157,6 +157,33 @@ namespace Fruit.Tests
         }
 
         [Fact]
+        public void AQuestStartedAgainHasItsWholeTimeAgain()
+        {
+            Run(() => WithFullGame(() =>
+            {
+                StartAtMainMenu();
+
+                // No Cycle Challenge, part 1 (3 minutes) and the first Expert Challenge (level 32,
+                // with a bonus for each of 480 seconds not used)
+                foreach (int index in new[] { 8, 12 })
+                {
+                    // a first attempt runs ten minutes, then the quest is started again
+                    QuestManager.StartQuest(Screens, index);
+                    Player player = Field<Player>(Play<OnePlayerGameplayScreen>(), "player1");
+                    QuestManager.GetQuestByIndex(index).Update(GameHarness.Game, player,
+                        new GameTime(TimeSpan.Zero, TimeSpan.FromMinutes(10)));
+                    QuestManager.StartQuest(Screens, index);
+                    Play<OnePlayerGameplayScreen>();
+                }
+
+                Assert.True(QuestManager.GetQuestByIndex(8).Progress < 100);
+                // 100 a level, and 25 a second for all but the few seconds of the second attempt
+                Assert.InRange(QuestManager.GetQuestByIndex(12).GetScore(), 100 * 32 + 470 * 25,
+                               100 * 32 + 480 * 25);
+            }));
+        }
+
+        [Fact]
         public void BeatingTheNewestComputerInABestOfThreeUnlocksTheNextVersion()
         {
             Run(() => WithFullGame(() =>
@@ -212,10 +239,19 @@ namespace Fruit.Tests
                 Assert.True(computer.GetAttackConditionByType(AttackTypes.NoCycle));
                 Assert.False(computer.CanCycle);
 
-                // it lasts 15 seconds
+                // two speed-ups at once raise the level by 10, and it comes down with them
+                int level = computer.Level;
+                player.Attacks.AddLast(AttackTypes.SpeedUp);
+                player.Attacks.AddLast(AttackTypes.SpeedUp);
+                Press(Keys.Space);
+                Press(Keys.Space);
+                Assert.Equal(level + 10, computer.Level);
+
+                // they last 15 seconds
                 Frames(15 * 60);
                 Assert.False(computer.IsUnderAttack);
                 Assert.True(computer.CanCycle);
+                Assert.True(computer.Level < level + 10);
             });
         }
 

@@ -119,6 +119,42 @@ namespace Fruit.Tests
         }
 
         [Fact]
+        public void AnAnimatedSpriteShowsEveryFrame()
+        {
+            Run(() =>
+            {
+                GraphicsDevice device = GameHarness.Game.GraphicsDevice;
+                SpriteBatch spriteBatch = Screens.SpriteBatch;
+                RenderTarget2D target = new RenderTarget2D(device, 1, 1);
+                Color[] pixel = new Color[1];
+                // a sheet of two 1x1 frames
+                Texture2D sheet = new Texture2D(device, 2, 1);
+                sheet.SetData(new[] { Color.Red, Color.Blue });
+
+                // one with no sequence, and one looping through a sequence of both frames, as the
+                // computer's picture does
+                AnimatedSprite looping = new AnimatedSprite(sheet, 1, 1, 100, true);
+                looping.AddSequence("Both", new[] { 0, 1 });
+                foreach (AnimatedSprite sprite in new[] { new AnimatedSprite(sheet, 1, 1), looping })
+                {
+                    Color[] shown = new Color[4];
+                    for (int i = 0; i < shown.Length; i++)
+                    {
+                        sprite.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(100)));
+                        device.SetRenderTarget(target);
+                        spriteBatch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp);
+                        sprite.Draw(spriteBatch, Vector2.Zero, Color.White);
+                        spriteBatch.End();
+                        device.SetRenderTarget(null);
+                        target.GetData(pixel);
+                        shown[i] = pixel[0];
+                    }
+                    Assert.Equal(new[] { Color.Blue, Color.Red, Color.Blue, Color.Red }, shown);
+                }
+            });
+        }
+
+        [Fact]
         public void ColumnMovesCyclesLandsSitsAndLocksIntoTheGrid()
         {
             Run(() =>
