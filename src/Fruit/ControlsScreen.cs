@@ -32,7 +32,7 @@ namespace Fruit
 			// Either cancel or select closes the screen; there is nothing else to choose.
 			if ( input.MenuCancel || input.MenuSelect )
 			{
-				AudioManager.PlayCue( "MenuSelect" );
+				AudioManager.PlayCue( AudioCues.MenuSelect );
 				ExitScreen( );
 			}
 		}

@@ -157,7 +157,7 @@ namespace Fruit
             specialThanks.AddLine("Drew Palmer");
             entries.Add(specialThanks);
 
-            AudioManager.PushMusic("MarathonMusic");
+            AudioManager.PushMusic(AudioCues.MarathonMusic);
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -208,7 +208,7 @@ namespace Fruit
             // Either select or cancel leaves the credits and reloads the main menu stack.
             if (input.MenuSelect || input.MenuCancel)
             {
-                AudioManager.PlayCue("MenuSelect");
+                AudioManager.PlayCue(AudioCues.MenuSelect);
                 LoadingScreen.Load(this.ScreenManager, false,
                                     new BackgroundScreen(), new MainMenuScreen(), new InformationScreen(false));
             }

@@ -230,7 +230,7 @@ namespace Fruit {
                 {
                     if (CeilingIsAtBottom())
                     {
-                        AudioManager.PlayCue("Impact");
+                        AudioManager.PlayCue(AudioCues.Impact);
                         gridState = GridState.GameOver;
                         endInitialized = false;
                     }
@@ -464,7 +464,7 @@ namespace Fruit {
                 }
                 else
                 {
-                    AudioManager.PlayCue("Impact");
+                    AudioManager.PlayCue(AudioCues.Impact);
                 }
 
                 return true;
@@ -481,7 +481,7 @@ namespace Fruit {
                 }
                 else
                 {
-                    AudioManager.PlayCue("Impact");
+                    AudioManager.PlayCue(AudioCues.Impact);
                 }
 
                 return true;
@@ -1049,7 +1049,7 @@ namespace Fruit {
             }
 
             // play the combo sound
-            AudioManager.PlayCue("Combo");
+            AudioManager.PlayCue(AudioCues.Combo);
 
             if (player.AttackEnabled)
             {
@@ -1121,7 +1121,7 @@ namespace Fruit {
 
             if (isExploding)
             {
-                AudioManager.PlayCue("Explode");
+                AudioManager.PlayCue(AudioCues.Explode);
             }
         }
 

@@ -76,7 +76,7 @@ namespace Fruit
             if (Selected != null)
                 Selected(this, EventArgs.Empty);
 
-            AudioManager.PlayCue("MenuSelect");
+            AudioManager.PlayCue(AudioCues.MenuSelect);
         }
         #endregion
 

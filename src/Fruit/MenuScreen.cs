@@ -84,7 +84,7 @@ namespace Fruit
 
                 // A single entry cannot change selection, so no move sound is played for it.
                 if (menuEntries.Count != 1)
-                    AudioManager.PlayCue("MenuMove");
+                    AudioManager.PlayCue(AudioCues.MenuMove);
             }
 
             if (input.MenuDown)
@@ -97,7 +97,7 @@ namespace Fruit
                 }
 
                 if (menuEntries.Count != 1)
-                    AudioManager.PlayCue("MenuMove");
+                    AudioManager.PlayCue(AudioCues.MenuMove);
             }
 
             // Accept or cancel the menu?
@@ -111,7 +111,7 @@ namespace Fruit
             {
                 OnCancel();
 
-                AudioManager.PlayCue("MenuSelect");
+                AudioManager.PlayCue(AudioCues.MenuSelect);
             }
 
             // Update each entry(just some entry specific logic for some)

@@ -66,7 +66,7 @@ namespace Fruit
 
             // Music is pushed here and stopped in DoEndGame, which plays the win or lose cue in
             // its place.
-            AudioManager.PushMusic("MarathonMusic");
+            AudioManager.PushMusic(AudioCues.MarathonMusic);
 
             scoreUI = new ScoreUIElement(player1);
             scoreUI.Position = new Vector2(player1.Grid.Position.X - 260, player1.Grid.Position.Y);
@@ -171,12 +171,12 @@ namespace Fruit
             if (player1.HasWon)
             {
                 AudioManager.StopMusic();
-                endMusic = AudioManager.GetCue("WinMusic");
+                endMusic = AudioManager.GetCue(AudioCues.WinMusic);
             }
             else
             {
                 AudioManager.StopMusic();
-                endMusic = AudioManager.GetCue("LoseMusic");
+                endMusic = AudioManager.GetCue(AudioCues.LoseMusic);
             }
 
             endMusic.Play();

@@ -171,7 +171,7 @@ namespace Fruit
 
                 attacks.AddLast(attack);
                 lastAttackTypeAwarded = attack;
-                AudioManager.PlayCue("GetAttack");
+                AudioManager.PlayCue(AudioCues.GetAttack);
                 PostTextMessage("Got an attack!");
             }
         }
@@ -259,7 +259,7 @@ namespace Fruit
             if (canCycle && column != null)
             {
                 column.Cycle();
-                AudioManager.PlayCue("Cycle");
+                AudioManager.PlayCue(AudioCues.CycleColumn);
             }
         }
 
@@ -402,7 +402,7 @@ namespace Fruit
                 {
                     // remove successful attack
                     attacks.RemoveFirst();
-                    AudioManager.PlayCue("Attack");
+                    AudioManager.PlayCue(AudioCues.Attack);
                 }
             }
         }

@@ -80,7 +80,7 @@ namespace Fruit
 				if ( !IsViewingQuestLocked )
 				{
 					// Plays a sound and starts the quest
-					AudioManager.PlayCue( "MenuSelect" );
+					AudioManager.PlayCue( AudioCues.MenuSelect );
 					QuestManager.StartQuest( ScreenManager, viewingQuestIndex );
 				}
 				else
@@ -95,7 +95,7 @@ namespace Fruit
 				if ( viewingQuestIndex > 0 )
 				{
 					viewingQuestIndex--;
-					AudioManager.PlayCue( "MenuMove" );
+					AudioManager.PlayCue( AudioCues.MenuMove );
 					UpdateControllerUI( );
 				}
 			}
@@ -105,14 +105,14 @@ namespace Fruit
 				if ( viewingQuestIndex < QuestManager.QuestCount - 1 )
 				{
 					viewingQuestIndex++;
-					AudioManager.PlayCue( "MenuMove" );
+					AudioManager.PlayCue( AudioCues.MenuMove );
 					UpdateControllerUI();
 				}
 			}
 			else if(input.MenuCancel)
 			{
 				// Exits the quest screen (plays a sound)
-				AudioManager.PlayCue( "MenuSelect" );
+				AudioManager.PlayCue( AudioCues.MenuSelect );
 				ExitScreen();
 			}
 		}

@@ -49,7 +49,7 @@ namespace Fruit
                 // OnSelectEntry is overridden here, so this raises SelectedIndexChanged instead of
                 // Selected and plays no MenuSelect cue.
                 OnSelectEntry();
-                AudioManager.PlayCue("MenuMove");
+                AudioManager.PlayCue(AudioCues.MenuMove);
             }
             else if (input.MenuLeft)
             {
@@ -59,7 +59,7 @@ namespace Fruit
                     this.SelectedItemIndex -= 1;
 
                 OnSelectEntry();
-                AudioManager.PlayCue("MenuMove");
+                AudioManager.PlayCue(AudioCues.MenuMove);
             }
         }
 

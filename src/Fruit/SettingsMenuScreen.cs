@@ -70,7 +70,7 @@ namespace Fruit
             {
                 RestoreDefaults();
 
-                AudioManager.PlayCue("MenuSelect");
+                AudioManager.PlayCue(AudioCues.MenuSelect);
             }
         }
 

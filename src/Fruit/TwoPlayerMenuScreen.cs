@@ -110,7 +110,7 @@ namespace Fruit
                 if (gamer != null)
                 {
                     UserManager.SecondaryUser = new User(gamer);
-                    AudioManager.PlayCue("Combo");
+                    AudioManager.PlayCue(AudioCues.Combo);
                     state = SignInStates.Finished;
                 }
                 else
@@ -142,7 +142,7 @@ namespace Fruit
                     else
                     {
                         UserManager.SecondaryUser = new User(gamer);
-                        AudioManager.PlayCue("Combo");
+                        AudioManager.PlayCue(AudioCues.Combo);
                     }
 
                     state = SignInStates.Finished;
