@@ -16,7 +16,7 @@ namespace Fruit
 			// the same millisecond return the same type.
 			Random random = new Random(DateTime.Now.Millisecond);
 			// The upper bound is exclusive, so this yields values 0 to 3 only.
-			return (AttackTypes)random.Next(0, 4);
+			return (AttackTypes)random.Next(0, (int)AttackTypes.NumAttackTypes);
         }
 
         /// <summary>

@@ -135,8 +135,7 @@ namespace Fruit
 
         public int GetColumnIndex()
         {
-            // Cells are 40 pixels wide, matching the 40-pixel moves in Player.
-            return (int)(fallingColumn.Position.X - me.Grid.Position.X) / 40;
+            return (int)(fallingColumn.Position.X - me.Grid.Position.X) / FruitGrid.FruitWidth;
         }
 
         public int GetRecoveryTime()

@@ -10,13 +10,13 @@ namespace Fruit
 
         public override void DoAttack()
         {
-            // Six fruits, one per grid column.
-            FruitTypes[] row = new FruitTypes[6];
-            FruitTypes[] row2 = new FruitTypes[6];
+            // One fruit per grid column.
+            FruitTypes[] row = new FruitTypes[FruitGrid.GridWidth];
+            FruitTypes[] row2 = new FruitTypes[FruitGrid.GridWidth];
             
 			//Get a random row for each row - make sure that no two horizontal
             //fruits are the same (just to stave off some potential combo messes)
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < FruitGrid.GridWidth; i++)
             {
                 AddRandomFruitToRow(row, i);
                 AddRandomFruitToRow(row2, i);

@@ -35,14 +35,14 @@ namespace Fruit
                     x = player.Grid.Position.X - 64 - 20;
                 else
                     x = player.Grid.Position.X + 240 + 20;
-                // The bottom edge sits 13 * 40 = 520 px below the grid's top. For a grid at (100,
-                // 50), the first-player picture lands at (16, 506).
-                picPosition = new Vector2(x, (player.Grid.Position.Y + 13 * 40) - 64);
+                // The bottom edge sits on the grid's floor, 520 px below its top. For a grid at
+                // (100, 50), the first-player picture lands at (16, 506).
+                picPosition = new Vector2(x, (player.Grid.Position.Y + FruitGrid.GridHeight * FruitGrid.FruitHeight) - 64);
             }
             else
             {
                 // Computer portraits always take the right-hand position.
-                picPosition = new Vector2(player.Grid.Position.X + 240 + 20, (player.Grid.Position.Y + 13 * 40) - 64);
+                picPosition = new Vector2(player.Grid.Position.X + 240 + 20, (player.Grid.Position.Y + FruitGrid.GridHeight * FruitGrid.FruitHeight) - 64);
 
                 // Created only for non-human players. Draw relies on this for the computer branch.
                 computerSprite = new AnimatedSprite(Textures.ComputerGamerPic, 64, 64, 1000, true);

@@ -79,7 +79,7 @@ namespace Fruit
         {
             // We can accept the choice if anybody presses A
             // check if any player pressed a button
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < InputState.MaxInputs; i++)
             {
                 // Only the first of the four controllers found pressing select fires Accepted, and
                 // then input handling stops.

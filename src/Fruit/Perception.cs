@@ -9,8 +9,8 @@ namespace Fruit
     {
         ComputerAI thinker;
 
-        FruitTypes[,] grid = new FruitTypes[13, 6];
-        bool[,] removeGrid = new bool[13, 6];
+        FruitTypes[,] grid = new FruitTypes[FruitGrid.GridHeight, FruitGrid.GridWidth];
+        bool[,] removeGrid = new bool[FruitGrid.GridHeight, FruitGrid.GridWidth];
 
         // the index of the best column position
         private int bestColumnIndex;
@@ -42,9 +42,9 @@ namespace Fruit
             int row, column;
             FruitTypes fruitType;
 
-            for (row = 0; row < 13; row++)
+            for (row = 0; row < FruitGrid.GridHeight; row++)
             {
-                for (column = 0; column < 6; column++)
+                for (column = 0; column < FruitGrid.GridWidth; column++)
                 {
                     fruitType = thinker.Player.Grid[row, column];
                     grid[row, column] = fruitType;
@@ -53,7 +53,7 @@ namespace Fruit
 
             // test each column placement
             TestResult best = TestResult.Empty;
-            for (int index = 0; index < 6; index++)
+            for (int index = 0; index < FruitGrid.GridWidth; index++)
             {
                 // Cycling happens on a clone so the real falling column is not changed by the
                 // test.
@@ -88,7 +88,7 @@ namespace Fruit
             {
                 int height = 0;
 
-                for (int col = 0; col < 6; col++)
+                for (int col = 0; col < FruitGrid.GridWidth; col++)
                 {
                     for (int emptyRow = 12; emptyRow >= 0; emptyRow--)
                     {
@@ -136,7 +136,7 @@ namespace Fruit
             int row = 12;
 
             // find the lowest empty cell in the column
-            for (int i = 3; i < 13; i++)
+            for (int i = 3; i < FruitGrid.GridHeight; i++)
             {
                 if (grid[i, columnIndex] != FruitTypes.Empty)
                 {
@@ -218,12 +218,12 @@ namespace Fruit
         private void CheckMatches(FruitTypes[,] grid)
         {
             // check horizontal matches
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
                 FruitTypes test = FruitTypes.Empty;
                 int n = 0, start = 0;
 
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     FruitTypes type = grid[i, j];
 
@@ -249,12 +249,12 @@ namespace Fruit
             }
 
             // check vertical matches
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < FruitGrid.GridWidth; i++)
             {
                 FruitTypes test = FruitTypes.Empty;
                 int n = 0, start = 0;
 
-                for (int j = 0; j < 13; j++)
+                for (int j = 0; j < FruitGrid.GridHeight; j++)
                 {
                     FruitTypes type = grid[j, i];
 
@@ -277,9 +277,9 @@ namespace Fruit
                     RemoveVerticalMatch(i, start, n);
             }
 
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     FruitTypes fruit = grid[i, j];
 
@@ -291,7 +291,7 @@ namespace Fruit
                     int length = 1;
 
                     // test / diagonal
-                    while (++x < 6 && ++y < 13)
+                    while (++x < FruitGrid.GridWidth && ++y < FruitGrid.GridHeight)
                     {
                         FruitTypes test = grid[y, x];
                         if (test != fruit)
@@ -316,7 +316,7 @@ namespace Fruit
                     length = 1;
 
                     // test \ diagonal
-                    while (--x >= 0 && ++y < 13)
+                    while (--x >= 0 && ++y < FruitGrid.GridHeight)
                     {
                         FruitTypes test = grid[y, x];
 
@@ -373,9 +373,9 @@ namespace Fruit
         {
             int ret = 0;
 
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     if (removeGrid[i, j])
                         ret++;
@@ -387,9 +387,9 @@ namespace Fruit
 
         private void ResetRemoveGrid()
         {
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     removeGrid[i, j] = false;
                 }
@@ -402,19 +402,19 @@ namespace Fruit
         /// </summary>
         private bool ComboCheck()
         {
-            FruitTypes[,] newGrid = new FruitTypes[13, 6];
+            FruitTypes[,] newGrid = new FruitTypes[FruitGrid.GridHeight, FruitGrid.GridWidth];
 
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     newGrid[i, j] = grid[i, j];
                 }
             }
 
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < FruitGrid.GridHeight; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < FruitGrid.GridWidth; j++)
                 {
                     if (removeGrid[i, j])
                     {
@@ -426,16 +426,15 @@ namespace Fruit
                 }
             }
 
-            for (int col = 0; col < 6; col++)
+            for (int col = 0; col < FruitGrid.GridWidth; col++)
             {
                 // stays -1 in a full column, which has nothing to pack
                 int bottom = -1;
 
                 for (int row = 12; row >= 0; row--)
                 {
-                    // Finds the lowest empty cell in each column (0 is FruitTypes.Empty); fruit
-                    // above it are packed down.
-                    if (newGrid[row, col] == 0)
+                    // Finds the lowest empty cell in each column; fruit above it are packed down.
+                    if (newGrid[row, col] == FruitTypes.Empty)
                     {
                         bottom = row;
                         break;
@@ -455,9 +454,9 @@ namespace Fruit
 
             CheckMatches(newGrid);
 
-            for (int row = 0; row < 13; row++)
+            for (int row = 0; row < FruitGrid.GridHeight; row++)
             {
-                for (int col = 0; col < 6; col++)
+                for (int col = 0; col < FruitGrid.GridWidth; col++)
                 {
                     if (removeGrid[row, col])
                         return true;

@@ -302,7 +302,7 @@ namespace Fruit
                         return;
 
                     column.Sitting = false;
-                    column.Position = new Vector2(column.Position.X - 40, 
+                    column.Position = new Vector2(column.Position.X - FruitGrid.FruitWidth, 
                         column.Position.Y);
                     return;
                 }
@@ -354,7 +354,7 @@ namespace Fruit
                         return;
 
                     column.Sitting = false;
-                    column.Position = new Vector2(column.Position.X + 40,
+                    column.Position = new Vector2(column.Position.X + FruitGrid.FruitWidth,
                         column.Position.Y);
                     return;
                 }
