@@ -310,7 +310,7 @@ namespace Fruit
 
             // While a human holds the stick, canMove is restored after 20 held updates, giving
             // auto-repeat.
-            if (++moveCount >= FruitNeededForNextAttack)
+            if (++moveCount >= 20)
             {
                 canMove = true;
                 moveCount = 0;
@@ -360,7 +360,7 @@ namespace Fruit
                 }
             }
 
-            if (++moveCount >= FruitNeededForNextAttack)
+            if (++moveCount >= 20)
             {
                 canMove = true;
                 moveCount = 0;
