@@ -5,17 +5,17 @@ namespace Fruit {
         /// else, including 0 and negative values, gives NoMercy.
         /// </summary>
         public static IComputerAIAttackStrategy GetStrategy(int version) {
-            IComputerAIAttackStrategy iComputerAIAttackStrategy = null;
+            IComputerAIAttackStrategy strategy = null;
             if (version >= 1 && version <= 3) {
-                iComputerAIAttackStrategy = new NaiveAttackStrategy();
+                strategy = new NaiveAttackStrategy();
             }
             else if (version >= 4 && version <= 7) {
-                iComputerAIAttackStrategy = new CounterAttackStrategy();
+                strategy = new CounterAttackStrategy();
             }
             else {
-                iComputerAIAttackStrategy = new NoMercyAttackStrategy();
+                strategy = new NoMercyAttackStrategy();
             }
-            return iComputerAIAttackStrategy;
+            return strategy;
         }
     }
 }

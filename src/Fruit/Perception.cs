@@ -59,12 +59,12 @@ namespace Fruit
                 // test.
                 Column column1 = (Column)thinker.FallingColumn.Clone();
 
-                TestResult temp = TestColumnPlacement(column1, index);
+                TestResult result = TestColumnPlacement(column1, index);
 
                 // The comparison is strict, so on a tie the lowest column index wins.
-                if (temp.Score > best.Score)
+                if (result.Score > best.Score)
                 {
-                    best = temp;
+                    best = result;
                     bestColumnIndex = index;
                     bestCycleCount = best.Cycles;
                 }
@@ -77,9 +77,9 @@ namespace Fruit
             {
                 // GetMistakeProbability is a percentage; for example, 20 gives a 1-in-5 die roll.
                 // A return value of 0 would divide by zero.
-                int temp = 100 / thinker.GetMistakeProbability();
+                int sides = 100 / thinker.GetMistakeProbability();
 
-                probability = RandomHelper.ThrowDie(temp);
+                probability = RandomHelper.ThrowDie(sides);
             }
             
             // With no scoring placement, or on a mistake roll, the column goes where the stack is

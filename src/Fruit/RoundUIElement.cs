@@ -87,11 +87,11 @@ namespace Fruit
 
                 // Round numbers start at 1, so round must lie between 1 and the number of round
                 // label textures.
-                Texture2D temp = Textures.RoundLabelTextures[currentRoundNumber - 1];
+                Texture2D label = Textures.RoundLabelTextures[currentRoundNumber - 1];
 
-                Vector2 origin = new Vector2(temp.Width / 2, temp.Height / 2);
+                Vector2 origin = new Vector2(label.Width / 2, label.Height / 2);
 
-                spriteBatch.Draw(temp,
+                spriteBatch.Draw(label,
                                  this.position,
                                  null,
                                  color,

@@ -24,18 +24,18 @@ namespace Fruit
         {
             // Twenty-one steps from 0% to 100% in 5% increments. Index i stands for volume i * 5 /
             // 100, so index 13 shows "65%" and means 0.65.
-            string[] SelectionStrings = new string[21];
+            string[] selectionStrings = new string[21];
             for (int i = 0; i < 21; i++)
             {
-                SelectionStrings[i] = string.Format("{0}%", (i * 5));
+                selectionStrings[i] = string.Format("{0}%", (i * 5));
             }
 
             // Create our menu entries.
-            musicVolumeEntry = new SelectionMenuEntry(this, "Music Volume", SelectionStrings);
+            musicVolumeEntry = new SelectionMenuEntry(this, "Music Volume", selectionStrings);
             musicVolumeEntry.SelectedIndexChanged += musicVolumeEntry_SelectedIndexChanged;
 
             effectsVolumeEntry = new SelectionMenuEntry(this, "Sound Effects Volume", 
-                SelectionStrings);
+                selectionStrings);
             effectsVolumeEntry.SelectedIndexChanged += effectsVolumeEntry_SelectedIndexChanged;
             
             // Set the selected entry to the current music volume settings

@@ -52,7 +52,7 @@ namespace Fruit
         private static Texture2D completedTexture;
         private static Texture2D lockedTexture;
         private static Texture2D nagScreenTexture;
-        private static Texture2D trialModetexture;
+        private static Texture2D trialModeTexture;
 
         /// <summary>
         /// Returns at once while loading continues; the content manager is kept for the thread to
@@ -139,7 +139,7 @@ namespace Fruit
             computerGamerPic = content.Load<Texture2D>("Images/computerPicSmall");
             computerTexture = content.Load<Texture2D>("Images/computerPicBig");
             nagScreenTexture = content.Load<Texture2D>("Images/UI/nagscreen");
-            trialModetexture = content.Load<Texture2D>("Images/UI/trialmode");
+            trialModeTexture = content.Load<Texture2D>("Images/UI/trialmode");
 
             // Set last, so a true value means every field above has been assigned.
             loadComplete = true;
@@ -341,7 +341,7 @@ namespace Fruit
 
         public static Texture2D TrialModeTexture
         {
-            get { return trialModetexture; }
+            get { return trialModeTexture; }
         }
     }
 }

@@ -73,12 +73,12 @@ namespace Fruit
 
         private void SetDifficultyMenuEntryHelpText()
         {
-            long newScore = FruitGame.SaveData.TimedGameHiScores[difficultyMenuEntry.SelectedItemIndex];
+            long hiScore = FruitGame.SaveData.TimedGameHiScores[difficultyMenuEntry.SelectedItemIndex];
             // A saved score of 0 means no hi-score; otherwise it is grouped, e.g. 12345 shows as
             // "12,345".
-            if (newScore != 0)
+            if (hiScore != 0)
             {
-                difficultyMenuEntry.HelpText = String.Format("Current hi-score for {0} difficulty: {1:#,##0} points.", difficultyMenuEntry.SelectedItem, newScore);
+                difficultyMenuEntry.HelpText = String.Format("Current hi-score for {0} difficulty: {1:#,##0} points.", difficultyMenuEntry.SelectedItem, hiScore);
             }
             else
             {
