@@ -64,7 +64,7 @@ namespace Fruit
             {
                 // This truncates, so 29 of 30 gives 96, and 100 is reached only through the branch
                 // above.
-                progress = (int)(((float)collectedFruit / (float)NumberOfFruitToCollect) * 100.0f);
+                progress = (int)(((float)collectedFruit / NumberOfFruitToCollect) * 100.0f);
             }
         }
     }

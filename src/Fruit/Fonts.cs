@@ -126,7 +126,7 @@ namespace Fruit
         public static string FormatScoreString(long score)
         {
             // Zero-padded to eight digits; 240 shows as 00000240.
-            return string.Format("{0}", score.ToString("00000000"));
+            return score.ToString("00000000");
         }
 
         public static string FormatQuestPointsString(int points)

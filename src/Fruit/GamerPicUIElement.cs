@@ -113,7 +113,7 @@ namespace Fruit
             {
                 // Alpha is age / 120 * 255. Age 60 gives 127, so the text fades out as the message
                 // ages.
-                Color color = Color.FromNonPremultiplied((byte)255, (byte)255, (byte)255, (byte)((float)this.messageAge / 120f * 255));
+                Color color = Color.FromNonPremultiplied(255, 255, 255, (byte)(this.messageAge / 120f * 255));
                 Fonts.DrawCenteredText(spriteBatch, Fonts.MenuFont, this.message, this.messagePosition, color, 0f, Vector2.Zero, 0.7f, SpriteEffects.None, 0f);
             }
         }

@@ -65,7 +65,7 @@ namespace Fruit
                 {
                     // Fraction of life left, from 1 down to near 0. Example: Age 30 of Lifetime 60
                     // gives 0.5, alpha 127 and text zoom 1.5.
-                    float percent = (float)overlay.Age / (float)overlay.Lifetime;
+                    float percent = (float)overlay.Age / overlay.Lifetime;
                     byte transparency = (byte)(255 * percent);
 
                     // The combo text grows from 0 to 3x scale as the overlay fades.

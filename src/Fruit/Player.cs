@@ -684,7 +684,7 @@ namespace Fruit
         {
             // Integer percentage; 5 of 20 gives 25. A zero threshold divides by zero in floats and
             // the cast gives an undefined result.
-            get { return (int)((float)fruitCollected / (float)fruitNeededForNextLevel * 100); }
+            get { return (int)((float)fruitCollected / fruitNeededForNextLevel * 100); }
         }
 
         public bool ReverseControls

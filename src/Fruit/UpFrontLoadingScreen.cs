@@ -78,8 +78,8 @@ namespace Fruit
             Fonts.DrawCenteredText(spriteBatch,
                     Fonts.MenuFont,
                     this.message,
-                    new Vector2((int)FruitGame.Device.Viewport.Width / 2,
-                                (int)FruitGame.Device.Viewport.Height / 2),
+                    new Vector2(FruitGame.Device.Viewport.Width / 2,
+                                FruitGame.Device.Viewport.Height / 2),
                     Color.White);
             
             // The origin (20, 20) is the point the texture spins around; it is drawn at twice its
