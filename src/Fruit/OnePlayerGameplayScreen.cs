@@ -11,8 +11,8 @@ namespace Fruit
     /// on the show flags set per mode.
     /// </summary>
     public class OnePlayerGameplayScreen : GameplayScreen
-    #region Fields
     {
+        #region Fields
         TimeSpan timeRemaining;
         TimeSpan timeLimit;
         GameDifficulty difficulty;

@@ -5,8 +5,8 @@ namespace Fruit
     /// on a 13-row by 6-column copy of the grid.
     /// </summary>
     public class Perception
-    #region Fields
     {
+        #region Fields
         ComputerAI thinker;
 
         FruitTypes[,] grid = new FruitTypes[FruitGrid.GridHeight, FruitGrid.GridWidth];
