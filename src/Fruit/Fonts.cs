@@ -38,7 +38,6 @@ namespace Fruit
             }
 
             StringBuilder builder = new StringBuilder(text);
-            int linesInserted = 0;
             int lastPos = 0;
             int lineStart = 0;
             while (text.Length - lineStart > maximumCharactersPerLine)
@@ -63,7 +62,6 @@ namespace Fruit
                 // Only spaces are replaced, so the string length is unchanged and text positions
                 // still match builder positions.
                 builder.Replace(' ', '\n', lastPos, 1);
-                linesInserted++;
                 lineStart = lastPos + 1;
             }
 
