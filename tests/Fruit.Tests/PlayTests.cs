@@ -173,7 +173,8 @@ namespace Fruit.Tests
 
                 // taps of a few updates each move it one cell, however many there are; it spawns
                 // in a random column, so the first tap goes toward the middle
-                int first = column.Position.X < player.Grid.Position.X + 120 ? 40 : -40;
+                int first = column.Position.X < player.Grid.Position.X + 120
+                    ? FruitGrid.FruitWidth : -FruitGrid.FruitWidth;
                 for (int tap = 0; tap < 3; tap++)
                 {
                     float x = column.Position.X;
@@ -189,7 +190,7 @@ namespace Fruit.Tests
                 }
 
                 // move it to the left wall, where it can go no further
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < FruitGrid.GridWidth; i++)
                 {
                     Hold(Keys.Left);
                     player.Update(frame);
