@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Tidbit;
-using TidbitTest.Shaders;
 
 namespace TidbitTest.Shaders
 {
@@ -12,7 +11,6 @@ namespace TidbitTest.Shaders
     {
         private FadeInShader fadeShader;
         private TimeSpan lastReset;
-        private decimal delta;
         private Color color;
         private double duration = 0.1;
         private double beatrate = 0.46875;
@@ -24,7 +22,6 @@ namespace TidbitTest.Shaders
             // fadeStart is later than fadeEnd, so the progress runs backwards: the flash starts
             // solid and fades to clear.
             this.fadeShader = new FadeInShader(new FillShader(this.color), duration, 0);
-            this.delta = 0;
             this.lastReset = TimeSpan.FromSeconds(0);
         }
 
