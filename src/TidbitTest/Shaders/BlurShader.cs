@@ -64,7 +64,6 @@ namespace TidbitTest.Shaders
             // between 0 and 255.
             this._multable = new int[kernelSize, 256];
 
-            int index;
             for (int i = 1; i <= this._radius; ++i)
             {
                 int indexMinusI = this._radius - i;
@@ -78,7 +77,7 @@ namespace TidbitTest.Shaders
 
                 for (int j = 0; j < 256; ++j)
                 {
-                    this._multable[indexMinusI, j] = this._multable[indexPlusI, j] = index = this._kernel[indexPlusI] * j;
+                    this._multable[indexMinusI, j] = this._multable[indexPlusI, j] = this._kernel[indexPlusI] * j;
                 }
             }
             this._kernel[this._radius] = (this._radius + 1) * (this._radius + 1);
