@@ -8,7 +8,7 @@ namespace TidbitTest.Shaders
     {
         public override Pixel Process(Pixel pixel, int x, int y, TimeSpan time)
         {
-            double r, g;
+            double g, b;
             x -= 40;
             y -= 28;
             y /= 1;
@@ -16,14 +16,12 @@ namespace TidbitTest.Shaders
             double a = time.TotalSeconds * 5;
             // A lit band that moves with the cosine phase and fades toward the right as x grows.
             double V = Math.Max(0, -Math.Cos((a + y) / 10) * 100 - 10 * (x + 10)) * 2;
-            // tan has poles, so b can swing far out of range; SafeFromRgb is relied on to bring it
+            // tan has poles, so r can swing far out of range; SafeFromRgb is relied on to bring it
             // back into range.
-            double b = Math.Tan(a + (x * y) * 0.01) * 100 + 100 - V;
-            r = 0;
-            g = 50;
-            // The arguments go in the order b, r, g, so the tan pattern drives red and blue stays
-            // at 50.
-            return ColorMapping.GetDitheredPixel(ColorMapping.SafeFromRgb(b, r, g));
+            double r = Math.Tan(a + (x * y) * 0.01) * 100 + 100 - V;
+            g = 0;
+            b = 50;
+            return ColorMapping.GetDitheredPixel(ColorMapping.SafeFromRgb(r, g, b));
         }
     }
 
