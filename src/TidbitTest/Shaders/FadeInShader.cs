@@ -57,9 +57,9 @@ namespace TidbitTest.Shaders
                     var pixel2 = s2.Process(originalPixel, x, y, time);
 
                     var color1 = ColorMapping.GetPixelColor(pixel1);
-                    var col = ColorMapping.GetPixelColor(pixel2);
+                    var color2 = ColorMapping.GetPixelColor(pixel2);
 
-                    var colorAv = ColorMapping.GetAverage(color1, col, progress);
+                    var colorAv = ColorMapping.GetAverage(color1, color2, progress);
 
                     var result = ColorMapping.GetDitheredPixel(colorAv);
 
